@@ -10,7 +10,7 @@ using Xunit;
 // The engine's state is static: one test at a time, each in a new scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class JobTests : IDisposable
 {
     MainController main;
 
@@ -22,6 +22,8 @@ public class JobTests
         Advertisement.shownCount = 0;
         main = GameScene.Build();
     }
+
+    public void Dispose() => File.Delete(PlayerPrefs.path);
 
     static void Play(params string[] commands) => Assert.All(commands, command => Assert.True(GameScene.Command(command)));
 
