@@ -312,6 +312,7 @@ public static class Physics
             body.transform.position += body.velocity * Engine.FixedStep;
         }
         List<BoxCollider> boxes = GameObject.Live<BoxCollider>();
+        touching.RemoveWhere(pair => !boxes.Contains(pair.Item1) || !boxes.Contains(pair.Item2));
         for (int i = 0; i < boxes.Count; i++)
         {
             for (int j = i + 1; j < boxes.Count; j++)
