@@ -65,6 +65,7 @@ public class MainController : MonoBehaviour {
             DefeatPanel.SetActive(false);
             // Taimers for time and score calculation
             TimeCorrector = Time.time;
+            delay = 1.5f;
             // sound
             if (InGameClip != null)
             { InGameClip.Play(); } 

@@ -79,6 +79,8 @@ public class JobTests : IDisposable
         Play("up", "wait 1");
         Assert.Equal(1, Time.timeScale);
         Assert.InRange(Zoom, 1.8f, 2f);
+        Play("down 900 1400", "wait 1.6");
+        Assert.Equal(1.25f, Time.timeScale);
     }
 
     [Fact]
