@@ -25,7 +25,7 @@ public class Generator : MonoBehaviour {
         {
             if (Time.time>lastSpavn+generationDelay)
             {
-                GameObject Scr = Instantiate(obstaclesList[Random.Range(0, obstaclesList.Count)], transform.position, transform.rotation) as GameObject;
+                GameObject Scr = Instantiate(obstaclesList[Random.Range(0, obstaclesList.Count)], transform.position, transform.rotation);
                 GenList.Add(Scr.transform);
                 lastSpavn = Time.time;
             }
