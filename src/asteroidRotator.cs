@@ -14,7 +14,7 @@ public class asteroidRotator : MonoBehaviour {
 	void FixedUpdate () {
         // The random spin is given per physics step, so the actual rate depends on the fixed
         // timestep.
-        transform.Rotate(new Vector3(rotor.x, rotor.y, rotor.z));
+        transform.Rotate(rotor);
 
     }
 }
