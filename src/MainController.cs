@@ -30,8 +30,8 @@ public class MainController : MonoBehaviour {
     public int BestScore;
     public int LastScore;
     private float delay = 1.5f; //time of speed changing
-    private bool Flag1;
-    private bool Flag2;
+    private bool DefeatDue;
+    private bool RunPlayed;
 
 
     private int CurrentScore;
@@ -55,10 +55,10 @@ public class MainController : MonoBehaviour {
         //flag
         if (Input.GetButtonDown("Fire1"))
         { // Flag for ADS 
-            // Flag1 fires the explosion and ad once per run, while Flag2 stays set so the defeat
-            // panel keeps showing after a run.
-            Flag1 = true; //when defeate
-            Flag2 = true; // when defeate
+            // DefeatDue fires the explosion and ad once per run, while RunPlayed stays set so the
+            // defeat panel keeps showing after a run.
+            DefeatDue = true; //when defeate
+            RunPlayed = true; // when defeate
             StartLewel = true;
             scoreLabel.SetActive(true);
             TapToStartLabel.SetActive(false); 
@@ -120,7 +120,7 @@ public class MainController : MonoBehaviour {
             scoreLabel.SetActive(false);
             TapToStartLabel.SetActive(true);
             // Win or defeat panel
-            if (Flag2 == true)
+            if (RunPlayed == true)
             {
                 DefeatPanel.SetActive(true);
                 BestScoreLabel.GetComponent<Text>().text = "Best Score: " + RecordScore;
@@ -136,11 +136,11 @@ public class MainController : MonoBehaviour {
             if (InGameClip != null)
             { }
 
-            if (Flag1 == true)
+            if (DefeatDue == true)
             {
-                Flag1 = false;
-                // Guarded by Flag1 so the sound and ad happen once per stop and not every idle
-                // frame.
+                DefeatDue = false;
+                // Guarded by DefeatDue so the sound and ad happen once per stop and not every
+                // idle frame.
                 ExplodeSound.Play();
                 ADS.ShowAd();
             }
