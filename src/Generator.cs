@@ -25,8 +25,8 @@ public class Generator : MonoBehaviour {
         {
             if (Time.time>lastSpavn+generationDelay)
             {
-                GameObject Scr = Instantiate(obstaclesList[Random.Range(0, obstaclesList.Count)], transform.position, transform.rotation);
-                GenList.Add(Scr.transform);
+                GameObject obstacle = Instantiate(obstaclesList[Random.Range(0, obstaclesList.Count)], transform.position, transform.rotation);
+                GenList.Add(obstacle.transform);
                 lastSpavn = Time.time;
             }
 
