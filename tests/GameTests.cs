@@ -10,11 +10,11 @@ using Xunit;
 // The engine's state is static: one test at a time, each in a new scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
     MainController main;
 
-    public JobTests()
+    public GameTests()
     {
         Engine.NewScene();
         PlayerPrefs.path = Path.GetTempFileName();
